@@ -4,6 +4,7 @@ using System.Drawing;
 using StringWriter = System.IO.StringWriter;
 using TextWriter = System.IO.TextWriter;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CamBam.CAD;
 using CamBam.Geom;
@@ -47,6 +48,16 @@ namespace Streamlines.Tests
             Assert.Equal(5, drawn.Entities.OfType<Polyline>().Count());
             // Every seventh step of length 10/2000 is kept, so each line ends within seven steps of the exit edge.
             foreach (Polyline line in drawn.Entities) Assert.InRange(line.Points.Last().Point.X, 10 - 7 * 0.0055, 10.0055);
+
+            // A body drawn as one straight line gives no flow that crosses the exit edge, yet the command ends and draws its lines.
+            ui = new CamBamUI();
+            Program.InitPlugin(ui);
+            Polyline plate = new Polyline();
+            plate.Add(3, 1, 0);
+            plate.Add(3, 4, 0);
+            ((CADView)ui.ActiveView).SelectedEntities = new Entity[] { box, plate };
+            Assert.True(Task.Run(() => ui.Menus.mnuPlugins.DropDownItems[0].PerformClick()).Wait(TimeSpan.FromMinutes(1)));
+            Assert.Equal(5, ui.ActiveView.CADFile.Layers.Last().Entities.Count);
         }
 
         // The known flow of speed 1 along X past a circle of radius 1, at 1.2 to 2 radii.

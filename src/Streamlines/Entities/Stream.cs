@@ -37,8 +37,9 @@ namespace Streamlines.Entities
                 Vector2D P = nthStreamline(i);
                 int j = 0;
                 // Integrates by explicit Euler until the point crosses the line through corners 1
-                // and 2. If it never crosses, the loop does not end.
-                while(!InBoxPointTest(P)) 
+                // and 2, or for at most 100 times the 2000 steps a line takes at unit speed, so a
+                // line that never crosses stops there.
+                while(!InBoxPointTest(P) && j < 200000) 
                 {
                     P = P + Delta * pmc.StreamVelocityXY(P);
                     // Only every seventh step is stored, to keep the polyline small.
