@@ -38,7 +38,7 @@ namespace Streamlines.Calculators
             NumberOfPanels = NumberOfPoints - panelCount; 
             double[,] A = new double[NumberOfPanels, NumberOfPanels];
             double[] TC = new double[NumberOfPanels];
-            Vector2D dummy = new Vector2D();
+            Vector2D previousPoint = new Vector2D();
             Vp = new Vector2D[NumberOfPanels];
             Pm = new Vector2D[NumberOfPanels];
             n = new Vector2D[NumberOfPanels];
@@ -58,15 +58,15 @@ namespace Streamlines.Calculators
                 foreach (CamBam.Geom.Point3F p in pl.Points)
                 {
                     if(counter != 0){
-                        S[panelCount - order] = Math.Sqrt((p - dummy) * (p - dummy));
+                        S[panelCount - order] = Math.Sqrt((p - previousPoint) * (p - previousPoint));
                         // Normal is the segment direction rotated by +90 degrees and divided by
                         // its length, giving a unit normal whose side depends on point order.
-                        n[panelCount - order].X = (dummy.Y - p.Y) / S[panelCount - order];
-                        n[panelCount - order].Y = (p.X - dummy.X) / S[panelCount - order];
-                        Pm[panelCount - order] = (p + dummy) / 2.0;
+                        n[panelCount - order].X = (previousPoint.Y - p.Y) / S[panelCount - order];
+                        n[panelCount - order].Y = (p.X - previousPoint.X) / S[panelCount - order];
+                        Pm[panelCount - order] = (p + previousPoint) / 2.0;
                     }
-                    dummy.X = p.X;
-                    dummy.Y = p.Y;
+                    previousPoint.X = p.X;
+                    previousPoint.Y = p.Y;
                     panelCount++;
                     counter++;                
                 }
