@@ -28,9 +28,9 @@ namespace Streamlines.Entities
             // velocity, so real steps scale with speed.
             double Delta = (StreamlineBox[1] - StreamlineBox[0]).Norm()/2000.0;
             if(StreamBoxCounter > 1) ThisApplication.AddLogMessage(TextTranslation.Translate("Multiples StreamBox found, using the last one.\n"));
-            Layer Copy = ui.ActiveView.CADFile.CreateLayer(pmc.SolvedID);
+            Layer StreamlinesLayer = ui.ActiveView.CADFile.CreateLayer(pmc.SolvedID);
             ui.ActiveView.CADFile.SetActiveLayer(pmc.SolvedID);
-            Copy.Color = Color.DodgerBlue;
+            StreamlinesLayer.Color = Color.DodgerBlue;
             for (int i = 0; i < NumberOfStreamlines; i++)
             {
                 Polyline pf = new Polyline();
@@ -70,12 +70,12 @@ namespace Streamlines.Entities
         public bool StreamlineBoxParse(Polyline polyrectangle)
         {
             Polyline[] polyrectConverted = new Polyline[1];
-            string linearray = polyrectangle.Tag;
-            if (linearray != null)
+            string tag = polyrectangle.Tag;
+            if (tag != null)
             {
                 // Tag must hold an integer, otherwise FormatException is thrown. Values below 3
                 // are raised to 3, but only positive tags count toward the multiple-box warning.
-                NumberOfStreamlines = int.Parse(linearray);
+                NumberOfStreamlines = int.Parse(tag);
                 if(NumberOfStreamlines > 0) StreamBoxCounter++;
                 if(NumberOfStreamlines < 3) NumberOfStreamlines = 3;
 
