@@ -54,7 +54,7 @@ namespace CambamPlugin
             //Performance measurement objects
             DateTime initTime;
             DateTime finalTime;
-            TimeSpan stopWatch;
+            TimeSpan elapsedTime;
 
             //The Streamlines Box
             Stream flow = new Stream();
@@ -115,8 +115,8 @@ namespace CambamPlugin
 
                 //Performance measurement
                 finalTime = DateTime.Now;
-                stopWatch = finalTime - initTime;
-                ThisApplication.AddLogMessage(pmc.SolvedID + "*******\nPanelMethodCalculator elapsed time:\t{0:G}", stopWatch.ToString());
+                elapsedTime = finalTime - initTime;
+                ThisApplication.AddLogMessage(pmc.SolvedID + "*******\nPanelMethodCalculator elapsed time:\t{0:G}", elapsedTime.ToString());
 
                 //Performance measurement
                 initTime = DateTime.Now;
@@ -125,8 +125,8 @@ namespace CambamPlugin
 
                 //Performance measurement
                 finalTime = DateTime.Now;
-                stopWatch = finalTime - initTime;
-                ThisApplication.AddLogMessage("DrawStreamline elapsed time:\t\t{0:G}\n", stopWatch.ToString());
+                elapsedTime = finalTime - initTime;
+                ThisApplication.AddLogMessage("DrawStreamline elapsed time:\t\t{0:G}\n", elapsedTime.ToString());
 
                 _ui.ActiveView.ZoomToFit();
 
