@@ -81,7 +81,7 @@ namespace CambamPlugin
                         poly = ent as Polyline;
 
                         if(poly is PolyRectangle){
-                            if(flow.StreamlineBoxParse(ent as PolyRectangle)) {
+                            if(flow.StreamlineBoxParse(poly)) {
                                 FlowBoxSelected = true;
                                 // Once a rectangle is accepted as the box, skipping the rest of
                                 // the loop keeps its outline out of the body panels.

@@ -57,8 +57,8 @@ namespace Streamlines.Entities
                 Vector2D FinalPoint = StreamlineBox[3];
                 // Seeds are spaced evenly from corner 0 to corner 3 with both ends included; at
                 // least 3 lines are enforced, so the divisor is never zero.
-                Vector2D inc = (FinalPoint - InitialPoint) / (double)(NumberOfStreamlines - 1);
-                return InitialPoint + (double)OrderOfStreamline * inc;
+                Vector2D inc = (FinalPoint - InitialPoint) / (NumberOfStreamlines - 1);
+                return InitialPoint + OrderOfStreamline * inc;
         }
         
         private bool InBoxPointTest(Vector2D point) //ref for normal vector "Higher Engineering Mechanics", R S Bedi, K S Kasana, Discovery Publishing House, 2005
